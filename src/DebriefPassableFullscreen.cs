@@ -38,7 +38,7 @@ public class DebriefPassableFullscreen : MonoBehaviour
     public Text labelOflevelNumber;
 
     [Header("Events")]
-    public GameEvents.GameEvent onPassableDebriefShown;
+    public CylaLin.GameEvents.GameEvent onPassableDebriefShown;
 
     [Header("Globals")]
     public BoolParameter isArcadeEnabled;

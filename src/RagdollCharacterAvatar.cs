@@ -115,11 +115,8 @@ public class RagdollCharacterAvatar : AbstractAvatar {
             // gets a zero vector and no push.
             Vector3 _normalRelative = (_body.gameObject.transform.position - _bombPosition).normalized;
             _normalRelative *= Random.Range(min_force_for_ouch, max_force_for_ouch);
-            // The torque vector is multiplied again on every pass, so later fragments get products
-            // of several random factors, and one zero draw zeroes the rest.
-            _fourWheelsTorque *= Random.Range(min_normal_torque, max_normal_torque);
             _body.AddForce(_normalRelative);
-            _body.AddTorque(_fourWheelsTorque);
+            _body.AddTorque(_fourWheelsTorque * Random.Range(min_normal_torque, max_normal_torque));
         }
     }
 

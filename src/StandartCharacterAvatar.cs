@@ -83,10 +83,8 @@ public class StandartCharacterAvatar : AbstractAvatar {
             _body.isKinematic = false;
             Vector3 _normalRelative = (_body.gameObject.transform.position - _bombPosition).normalized;
             _normalRelative *= Random.Range(min_force_for_ouch, max_force_for_ouch);
-            // The torque vector compounds across iterations because it is multiplied in place.
-            _fourWheelsTorque *= Random.Range(min_normal_torque, max_normal_torque);
             _body.AddForce(_normalRelative);
-            _body.AddTorque(_fourWheelsTorque);
+            _body.AddTorque(_fourWheelsTorque * Random.Range(min_normal_torque, max_normal_torque));
         }
     }
 

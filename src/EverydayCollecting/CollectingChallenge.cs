@@ -22,6 +22,7 @@ namespace EverydayCollecting
         public int ItemsCollected { get { return itemsCollected; } }        
 
         public GameObject UIlabelPrefab;
+        public GameObject popupPrefab;
   
         public void OnCollectItem()
         {
@@ -136,7 +137,8 @@ namespace EverydayCollecting
 
         public void OnLevelLoadedEvent()
         {
-            ActionsOnArcadeLevelWasLoaded();
+            if (IsChallengeComplete()) Instantiate(popupPrefab);
+            else ActionsOnArcadeLevelWasLoaded();
         }
 
         private bool IsSceneIsArcadeLevel()

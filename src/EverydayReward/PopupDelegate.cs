@@ -1,0 +1,5 @@
+namespace EverydayReward
+{
+	// Raised by Popup once its hide animation ends.
+	public delegate void PopupDelegate();
+}

@@ -1,0 +1,10 @@
+using Characters;
+
+namespace Gambling
+{
+    [System.Serializable]
+    public class CharacterItem
+    {
+        public UniqueCharacter concreteResultType;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// A setting shared between scenes.
+public class IntParameter : ScriptableObject
+{
+    public int value;
+}
