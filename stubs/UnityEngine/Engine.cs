@@ -70,12 +70,13 @@ namespace UnityEngine
 
         // Turns a scene object into a prefab: it leaves the scene, gets no more messages, survives scene loads; Instantiate makes
         // live copies. It only flags the object: scripts added while it was an active scene object have had their Awake/OnEnable,
-        // so build a prefab whose scripts must not wake with an inactive root (SetActive(false) before adding components);
-        // the copies of an inactive prefab are inactive, as in the engine.
+        // so build a prefab whose scripts must not wake with an inactive root (SetActive(false) before adding components).
+        // The prefab's root is then marked active again, without messages, so that its copies are active and wake.
         public static GameObject MakePrefab(GameObject go)
         {
             go.transform.SetParent(null);
             go.prefab = true;
+            go.activeSelfField = true;
             foreach (var mb in go.GetComponentsInChildren<MonoBehaviour>(true)) mb.routines.Clear();
             return go;
         }
