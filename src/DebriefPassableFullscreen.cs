@@ -483,7 +483,7 @@ public class DebriefPassableFullscreen : MonoBehaviour
                 Debug.Log("LEVEL NUMBER: " + levelnumber);          
                 // levelnumber is one-based, so this means the fifth or later level in the
                 // sequence; it is 0 and never passes when there is no summary.
-                if (levelnumber > 3 && playerStatistics.GetAmountOfLaunches() >= playerStatistics.RateAppShownAt)
+                if (levelnumber > 4 && playerStatistics.GetAmountOfLaunches() >= playerStatistics.RateAppShownAt)
                 {                    
                     askPlayerToRateApp = true;    
                 }

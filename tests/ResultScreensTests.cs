@@ -142,11 +142,11 @@ public class ResultScreensTests : World
     {
         Nav();
         var coins = Make<CoinsStorage>();
-        Save("passable_01", 2);
+        Save("passable_04", 2);
         Stats(5);
         var ads = Make<AdsManager>(); ads.isInterstitialLoaded = true;
         Make<MonetizationMetrics>().interstitialInterval = 0;
-        Level(0); Result(R.Best);
+        Level(3); Result(R.Best);
         var d = Full();
         d.isArcadeEnabled.value = true;
         int shown = 0;
@@ -156,7 +156,7 @@ public class ResultScreensTests : World
         Engine.Run(4f);
         Assert.True(d.starThree.activeSelf);
         Assert.Equal(15, coins.GetCoins());
-        Assert.Equal(3, Stars("passable_01"));
+        Assert.Equal(3, Stars("passable_04"));
         var st = PlayerStatistics.GetData();
         Assert.Equal(5, st.GetLevelsFinishedCount());
         Assert.False(st.IsPlayerNotifiedAboutArcadeMode());
