@@ -1,11 +1,9 @@
 // Stand-in for the Unity engine's built-in components: they keep what they are told; nothing is rendered, played or simulated.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [SerializeField] Vector3 m_LocalPosition;
         [SerializeField] Quaternion m_LocalRotation = Quaternion.identity;
@@ -25,7 +23,7 @@ namespace UnityEngine
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles { set => m_LocalRotation = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => _parent is null ? m_LocalPosition : _parent.TransformPoint(m_LocalPosition);
@@ -36,11 +34,6 @@ namespace UnityEngine
             get => _parent is null ? m_LocalRotation : _parent.rotation * m_LocalRotation;
             set => m_LocalRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => _parent is null ? m_LocalScale : Vector3.Scale(_parent.lossyScale, m_LocalScale);
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -70,17 +63,12 @@ namespace UnityEngine
         public Transform root => _parent is null ? this : _parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Transform Find(string n) { foreach (var c in children) if (c.name == n) return c; return null; }
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }
 
     public sealed class RectTransform : Transform
     {
         public Vector2 anchoredPosition;
-        public Vector2 sizeDelta;
     }
-
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 
     // Keeps what it is told; forces change the velocities at once (force over mass); nothing moves by itself.
     public sealed class Rigidbody : Component
@@ -90,33 +78,25 @@ namespace UnityEngine
         public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        static Vector3 Change(Vector3 f, ForceMode mode, float mass) =>
-            mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? f : f / mass;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += Change(force, mode, mass);
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => angularVelocity += Change(torque, mode, mass);
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
+        public void AddForce(Vector3 force) => velocity += force / mass;
+        public void AddTorque(Vector3 torque) => angularVelocity += torque / mass;
+        public void AddTorque(float x, float y, float z) => AddTorque(new Vector3(x, y, z));
     }
 
-    public class Collider : Component { public bool enabled = true; public bool isTrigger; }
-    public sealed class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-    public sealed class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
+    public class Collider : Component { public bool enabled = true; }
+    public sealed class BoxCollider : Collider { }
+    public sealed class SphereCollider : Collider { }
 
     // What OnCollisionEnter receives; whoever plays the engine's part builds it.
     public class Collision
     {
         public Collider collider;
-        public Collision() { }
         public Collision(Collider collider) { this.collider = collider; }
-        public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.GetComponent<Rigidbody>();
     }
 
     public sealed class Camera : Behaviour
     {
-        public float orthographicSize = 5, fieldOfView = 60;
-        public bool orthographic;
+        public float orthographicSize = 5;
         // The first live, active camera tagged MainCamera, else the first live, active camera.
         public static Camera main
         {
@@ -139,31 +119,19 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         public int emitted;   // stand-in: total particles emitted
-        public bool isPlaying;
         public void Emit(int count) => emitted += count;
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public sealed class Animation : Behaviour
     {
         public string lastPlayed; // stand-in: the last clip played
-        public bool Play() => true;
         public bool Play(string animation) { lastPlayed = animation; return true; }
     }
 
     public sealed class Animator : Behaviour
     {
         public List<string> triggers = new List<string>(); // stand-in: the triggers set, in order
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public float speed = 1;
         public void SetTrigger(string name) => triggers.Add(name);
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0;
     }
 
     public class AudioClip : Object { }
@@ -172,20 +140,14 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1;
-        public bool loop, mute, playOnAwake = true;
         public bool isPlaying { get; private set; }
-        public AudioClip lastOneShot; // stand-in: the last clip played with PlayOneShot
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void PlayOneShot(AudioClip c) => lastOneShot = c;
-        public void PlayOneShot(AudioClip c, float volumeScale) => lastOneShot = c;
     }
 
     public class Renderer : Component { public bool enabled = true; }
     public sealed class MeshRenderer : Renderer { }
-    public sealed class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
+    public sealed class SpriteRenderer : Renderer { public Sprite sprite; }
     public sealed class Sprite : Object { }
-    public sealed class TextMesh : Component { public string text; public Color color = Color.white; }
+    public sealed class TextMesh : Component { public string text; }
 }

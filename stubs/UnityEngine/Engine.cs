@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<(Object obj, double at)> pending = new List<(Object, double)>();
         internal static double clock;
         internal static int frame;
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static HashSet<KeyCode> pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
         public static int leaderboardsShown, achievementsShown;
@@ -30,8 +29,8 @@ namespace UnityEngine
                 foreach (var c in go.comps) { c.destroyed = true; (c as MonoBehaviour)?.routines.Clear(); }
             }
             objects.Clear(); pending.Clear();
-            clock = 0; frame = 0; Time.deltaTime = 0.02f; Time.timeScale = 1;
-            held.Clear(); down.Clear(); up.Clear(); pressed.Clear(); released.Clear();
+            clock = 0; frame = 0; Time.deltaTime = 0.02f;
+            down.Clear(); up.Clear(); pressed.Clear(); released.Clear();
             Screen.width = 1080; Screen.height = 1920;
             SceneManager.active = ""; SceneManager.names.Clear();
             leaderboardsShown = achievementsShown = 0; QualitySettings.level = 0;
@@ -41,7 +40,7 @@ namespace UnityEngine
         public static void Frame(float deltaTime = 0.02f)
         {
             frame++;
-            Time.deltaTime = deltaTime * Time.timeScale;
+            Time.deltaTime = deltaTime;
             clock += Time.deltaTime;
             down = pressed; up = released; pressed = new HashSet<KeyCode>(); released = new HashSet<KeyCode>();
             for (var todo = Live(false); todo.Count > 0; todo = Live(false))
@@ -63,8 +62,8 @@ namespace UnityEngine
             for (int n = (int)Math.Ceiling(seconds / deltaTime - 1e-4); n > 0; n--) Frame(deltaTime);
         }
 
-        public static void PressKey(KeyCode key) { pressed.Add(key); held.Add(key); }
-        public static void ReleaseKey(KeyCode key) { released.Add(key); held.Remove(key); }
+        public static void PressKey(KeyCode key) => pressed.Add(key);
+        public static void ReleaseKey(KeyCode key) => released.Add(key);
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
         public static void SetPersistentDataPath(string path) => Application.dataPath = path;
 

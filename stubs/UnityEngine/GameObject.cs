@@ -23,7 +23,6 @@ namespace UnityEngine
             foreach (var t in components) AddComponent(t);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => activeSelfField && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         internal bool InScene { get { var r = transform.root.gameObject; return !destroyed && !r.prefab && !r.building; } }
@@ -34,7 +33,6 @@ namespace UnityEngine
             activeSelfField = value;
             Engine.Refresh(this);
         }
-        public bool CompareTag(string t) => tag == t;
 
         internal void Attach(Component c) { c.go = this; comps.Add(c); }
         // RectTransform takes the place of the Transform, as on a UI object.
@@ -62,8 +60,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
-        public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
-        public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in comps) if (c is T t) l.Add(t); return l.ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default; }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(l, includeInactive); return l.ToArray(); }
         void Collect<T>(List<T> l, bool includeInactive)
@@ -71,11 +67,6 @@ namespace UnityEngine
             if (!includeInactive && !activeInHierarchy) return;
             foreach (var c in comps) if (c is T t) l.Add(t);
             foreach (var ch in transform.children) ch.gameObject.Collect(l, includeInactive);
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t is not null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
-            return default;
         }
 
         // Calls the method of that name (any visibility, base classes too) on each MonoBehaviour; inactive objects get no messages.
@@ -96,13 +87,8 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public bool CompareTag(string t) => go.tag == t;
         public void SendMessage(string methodName) => go.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
@@ -116,7 +102,6 @@ namespace UnityEngine
             get => m_Enabled;
             set { if (m_Enabled == value) return; m_Enabled = value; if (this is MonoBehaviour mb) Engine.Wake(mb); }
         }
-        public bool isActiveAndEnabled => m_Enabled && go != null && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -137,8 +122,6 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in routines.ToArray()) if (c.routine == routine) Engine.Stop(c); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.Stop(routine); }
-        public void StopAllCoroutines() { foreach (var c in routines.ToArray()) Engine.Stop(c); }
     }
 
     public class YieldInstruction { }

@@ -9,25 +9,17 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.clock;
         public static float deltaTime { get; internal set; } = 0.02f;
-        public static float timeScale = 1;
-        public static float fixedDeltaTime = 0.02f;
-        public static int frameCount => Engine.frame;
     }
 
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => Engine.up.Contains(key);
-        public static bool GetKey(KeyCode key) => Engine.held.Contains(key);
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        Mouse0 = 323, Mouse1, Mouse2,
+        None = 0, Escape = 27, Space = 32, Alpha1 = 49, A = 97, D = 100, R = 114,
     }
 
     public static class Screen
@@ -59,7 +51,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
     }
@@ -76,7 +67,6 @@ namespace UnityEngine
         internal static int level;
         public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index) => level = index;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
     }
 
     // Draws nothing.
