@@ -16,7 +16,8 @@ public class CanvasTravelingObject : MonoBehaviour
         start = _start;
         end = _end;
         control = (_start + _end) * 0.5f + _curvedOffset;
-        duration = Vector3.Distance(_start, _end) / _speed;
+        // The speed is a rate along the path: the flight takes 1 / speed seconds, near or far.
+        duration = 1.0f / _speed;
         transform.position = _start;
     }
 

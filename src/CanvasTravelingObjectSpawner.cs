@@ -12,8 +12,9 @@ public class CanvasTravelingObjectSpawner : MonoBehaviour
     public GameObject coinPrefab;
     public ICanvasTravelingObjectDelegate onFinished;
 
-    // Speed of the copies made by SpawnObjectsCircular, in units per second.
-    public float circularSpeed = 1500.0f;
+    // Speed of the copies made by SpawnObjectsCircular, as a rate along the path: each flight
+    // takes 1 / circularSpeed seconds.
+    public float circularSpeed = 3.0f;
 
     public void SpawnObjectsCircular(int _count, float _radius)
     {

@@ -671,8 +671,9 @@ public class DebriefPassableFullscreen : MonoBehaviour
         }
 
         yield return new WaitForSeconds(0.3f);        
-        // The buttons come back through OnInterstitialClosed, which must be wired to the ads
-        // callback.
+        // The buttons come back through OnInterstitialClosed, handed to the ads manager as the
+        // interstitial's close callback.
+        AdsManager.instance.onInterstitialClosed = OnInterstitialClosed;
         AdsManager.instance.ShowInterstitial();    
         yield return null;     
     }

@@ -17,6 +17,12 @@ public class PlayableCharacter : AbstractPlayableCharacter {
 
     bool _isImmortal;
 
+    // A run starts with the hero: alive, at normal speed.
+    void Start() {
+        GameplayData.instance.ResetValues();
+        GameplayData.instance.ResetGameSpeed();
+    }
+
     public override AbstractAbilities GetAbilities() {
         return abilities;
     }

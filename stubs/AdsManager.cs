@@ -10,8 +10,8 @@ public class AdsManager : MonoBehaviour
 
     public bool isInterstitialLoaded;
     public bool isRewardedVideoLoaded;
-    // Wired by the scene to DebriefPassableFullscreen.OnInterstitialClosed.
-    public UnityEvent onInterstitialClosed;
+    // Called when the interstitial closes; the debrief sets it before showing one.
+    public UnityAction onInterstitialClosed;
 
     private bool isNoAdsPurchased;
 
@@ -45,6 +45,6 @@ public class AdsManager : MonoBehaviour
 
     public void ShowInterstitial()
     {
-        onInterstitialClosed.Invoke();
+        if (onInterstitialClosed != null) onInterstitialClosed();
     }
 }

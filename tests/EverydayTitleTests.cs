@@ -230,6 +230,7 @@ public class EverydayTitleTests : World
 
     void Level()
     {
+        Make<GameplayData>();
         hud = Make<GameplayHUDCanvas>();
         hud.leftTopPoint = Kid(hud.gameObject).transform;
         hud.leftTopPoint.position = new Vector3(1.5f, 0, 0);
@@ -326,7 +327,7 @@ public class EverydayTitleTests : World
         Assert.Equal((230, 230), (coins.GetCoins(), Saved()));
         p.OnReward();
         Assert.Equal(20, p.rewardParticles.emitted);
-        Engine.Run(0.1f);
+        Engine.Run(0.4f);
         Assert.Equal("230", p.coinsLabel.text);
 
         p.OnCloseButton(); p.OnCloseButton();

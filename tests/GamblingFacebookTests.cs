@@ -158,7 +158,7 @@ public class GamblingTests : World
         Assert.True(GambleMessage.instance == null);
         var present = machine.presentPivot.GetChild(0).GetComponent<GamblePresent>();
         master.SendMessage("OnPresentReachedCamera");
-        Engine.Run(1f);
+        Engine.Run(1.3f);
         Assert.True(present.graphicsDuplicate.activeSelf);
         Assert.False(present.graphicsNewCharacter.activeSelf);
         Assert.True(anim.punchHelper.activeSelf);

@@ -23,13 +23,15 @@ public class GameplayTests : World
     {
         var h = Make<PlayableCharacter>();
         h.onDeath = () => died++;
-        (gd = Make<GameplayData>()).isHeroAlive = true;
+        Make<GameplayData>();
+        gd = GameplayData.instance;
         (h.gameObject.layer, h.transform.position) = (8, at);
         h.rigidBody = h.gameObject.AddComponent<Rigidbody>();
         h.gameObject.AddComponent<SphereCollider>();
         var av = Make<StandartCharacterAvatar>();
         av.transform.parent = h.transform;
         (av.mesh_avatar_default, av.mesh_avatar_action, h.avatar) = (Mesh(), Mesh(), av);
+        Engine.Frame();
         return h;
     }
 
@@ -85,12 +87,10 @@ public class GameplayTests : World
         gl.response.AddListener(() => raised++);
         var hc = hero.GetComponent<Collider>();
         f.SendMessage("OnTriggerEnter", Make<BoxCollider>());
-        gd.isHeroAlive = false;
-        f.SendMessage("OnTriggerEnter", hc);
-        Assert.True(box.enabled && hero.rigidBody.useGravity && raised == 0);
-        gd.isHeroAlive = true;
+        Assert.True(box.enabled && raised == 0);
         f.SendMessage("OnTriggerEnter", hc);
         Assert.False(box.enabled || hero.rigidBody.useGravity || gd.isHeroAlive);
+        f.SendMessage("OnTriggerEnter", hc);
         Assert.Equal((1, 1f, 1f), (raised, hero.rigidBody.drag, hero.rigidBody.angularDrag));
         hero.Explode(Vector3.zero);
         Assert.True(died == 0 && Face(hero).activeSelf);
@@ -104,6 +104,9 @@ public class GameplayTests : World
         Engine.PressKey(KeyCode.R);
         Engine.Frame();
         Assert.True(hero == null && Application.loadedLevelName == "Arcade");
+        var kept = gd;
+        Hero();
+        Assert.True(gd == kept && gd.isHeroAlive);
     }
 
     [Fact]
@@ -316,8 +319,7 @@ public class GameplayTests : World
     [Fact]
     public void FPSCounter_FourReadingsASecondAtSpeed1()
     {
-        var gd = Make<GameplayData>();
-        gd.SetGameSpeed(1);
+        Hero();
         var text = Make<FPSCounter>().fpsTextMesh = Make<Text>();
         List<string> Second() => Enumerable.Range(0, 48).Select(_ => { text.text = null; Engine.Frame(0.021f); return text.text; }).Where(t => t != null).ToList();
         Assert.Equal(new[] { "47", "47", "46", "46" }, Second());

@@ -149,9 +149,6 @@ public class ResultScreensTests : World
         Level(3); Result(R.Best);
         var d = Full();
         d.isArcadeEnabled.value = true;
-        int shown = 0;
-        ads.onInterstitialClosed.AddListener(d.OnInterstitialClosed);
-        ads.onInterstitialClosed.AddListener(() => shown++);
 
         Engine.Run(4f);
         Assert.True(d.starThree.activeSelf);
@@ -161,7 +158,7 @@ public class ResultScreensTests : World
         Assert.Equal(5, st.GetLevelsFinishedCount());
         Assert.False(st.IsPlayerNotifiedAboutArcadeMode());
         Assert.Null(Object.FindObjectOfType<DestroyablePopup>());
-        Assert.Equal(1, shown);
+        Assert.NotNull(ads.onInterstitialClosed);
         Assert.True(d.buttons.activeSelf);
         Assert.False(d.backButton.activeSelf);
     }
@@ -174,8 +171,6 @@ public class ResultScreensTests : World
         Save("passable_01", 3);
         var ads = Make<AdsManager>(); ads.isInterstitialLoaded = true; ads.SetNoAdsPurchased(true);
         Make<MonetizationMetrics>().interstitialInterval = 0;
-        int shown = 0;
-        ads.onInterstitialClosed.AddListener(() => shown++);
         Level(0); Result(R.Bad);
         var d = Full();
 
@@ -184,7 +179,7 @@ public class ResultScreensTests : World
         Assert.False(d.starTwo.activeSelf || d.starThree.activeSelf);
         Assert.Equal(0, coins.GetCoins());
         Assert.Equal(3, Stars("passable_01"));
-        Assert.Equal(0, shown);
+        Assert.Null(ads.onInterstitialClosed);
         Assert.True(d.buttons.activeSelf && d.backButton.activeSelf);
     }
 

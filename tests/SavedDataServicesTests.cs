@@ -177,19 +177,21 @@ public class SavedDataServicesTests : World
         hud.travelingObjectSpawner = Make<CanvasTravelingObjectSpawner>("spawner");
         var start = new GameObject("start").transform;
         var end = new GameObject("end").transform;
-        end.position = new Vector3(100, 0, 0);
         var coin = Prefab<Text>();
         int landed = 0;
         hud.SetTravelingObjectOnFinishedDelegate(() => landed++);
-        hud.SpawnTravelingObject(start, end, 100, coin, new Vector3(0, 30, 0));
         var copies = hud.travelingObjectSpawner.transform;
-        Assert.Equal(1, copies.childCount);
-        Engine.Run(0.5f);
-        Assert.Equal(0, landed);
-        Assert.True(copies.GetChild(0).position.y > 0);
-        Engine.Run(0.6f);
-        Assert.Equal(1, landed);
-        Assert.Equal(0, copies.childCount);
+        foreach (var far in new[] { 12f, 900f })
+        {
+            end.position = new Vector3(far, 0, 0);
+            hud.SpawnTravelingObject(start, end, 1.5f, coin, new Vector3(0, 30, 0));
+            Assert.Equal(1, copies.childCount);
+            Engine.Run(0.6f);
+            Assert.True(copies.GetChild(0).position.y > 0);
+            Engine.Run(0.1f);
+            Assert.Equal(0, copies.childCount);
+        }
+        Assert.Equal(2, landed);
     }
 
     [Fact]
