@@ -73,9 +73,10 @@ public class CameraProcedures : MonoBehaviour {
         float _zoom = introKey.size;
         float _zoomPath = defaultKey.size - introKey.size;
         while (_t < 1F) {
-            // Eases _t toward 1 by a tenth scaled by frame time, so it approaches 1 and ends only
-            // once float rounding reaches it.
+            // Eases _t toward 1 by a tenth scaled by frame time; float rounding would stall it just
+            // below 1, so it snaps to 1 once within a thousandth.
             _t = Mathf.Lerp(_t, 1F, Time.deltaTime * 10F);
+            if (_t > 0.999F) _t = 1F;
             Vector3 _position = _pos + _path * _t;
             float _size = _zoom + _zoomPath * _t;
             cam.transform.localPosition = _position;

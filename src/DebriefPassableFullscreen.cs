@@ -223,10 +223,6 @@ public class DebriefPassableFullscreen : MonoBehaviour
         HandleCanvasCoinsCallback();
         SendAnalytics();
         CallEvents();
-
-        // This runs after HideButtons, so the rewarded video button is visible from the start
-        // regardless of whether a video is loaded.
-        rewardedVideoButton.SetActive(true);  
     }   
 
     private void CallEvents()

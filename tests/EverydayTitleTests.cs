@@ -302,6 +302,9 @@ public class EverydayTitleTests : World
         segs[0].Reinitialize();
         Engine.Frame();
         Assert.Empty(Items);
+        CollectingChallenge.instance = null;
+        segs[1].Reinitialize();
+        Assert.Equal(4, CollectingPatternsConditions.instance.count);
     }
 
     [Fact]

@@ -108,7 +108,7 @@ public class ResultScreensTests : World
         var d = Full();
         var label = DebriefingCoinsLabel.instance.coinsLabel;
         Engine.Frame();
-        Assert.False(d.buttons.activeSelf || d.backButton.activeSelf);
+        Assert.False(d.buttons.activeSelf || d.backButton.activeSelf || d.rewardedVideoButton.activeSelf);
         Assert.Equal("5", d.labelOflevelNumber.text);
         Assert.Equal(3, Stars("passable_05"));
         Assert.True(AdventureLevelSerializableData.Load("passable_05").isUnlocked);
@@ -144,11 +144,13 @@ public class ResultScreensTests : World
         var coins = Make<CoinsStorage>();
         Save("passable_04", 2);
         Stats(5);
-        var ads = Make<AdsManager>(); ads.isInterstitialLoaded = true;
+        var ads = Make<AdsManager>(); ads.isInterstitialLoaded = ads.isRewardedVideoLoaded = true;
         Make<MonetizationMetrics>().interstitialInterval = 0;
         Level(3); Result(R.Best);
         var d = Full();
         d.isArcadeEnabled.value = true;
+        Engine.Frame();
+        Assert.False(d.rewardedVideoButton.activeSelf);
 
         Engine.Run(4f);
         Assert.True(d.starThree.activeSelf);
@@ -159,7 +161,7 @@ public class ResultScreensTests : World
         Assert.False(st.IsPlayerNotifiedAboutArcadeMode());
         Assert.Null(Object.FindObjectOfType<DestroyablePopup>());
         Assert.NotNull(ads.onInterstitialClosed);
-        Assert.True(d.buttons.activeSelf);
+        Assert.True(d.buttons.activeSelf && d.rewardedVideoButton.activeSelf);
         Assert.False(d.backButton.activeSelf);
     }
 

@@ -29,7 +29,7 @@ public class EverydayCollectingPatternBehaviour : AbstractPatternBehaviour
 	public override void OnEachInitialization()
 	{
 			if(CollectingPatternsConditions.instance != null){
-				if(CollectingPatternsConditions.instance.ShouldSpawnCollectingItem() && CollectingChallenge.instance != null){
+				if(CollectingChallenge.instance != null && CollectingPatternsConditions.instance.ShouldSpawnCollectingItem()){
 					SpawnCollectingItem();
 				}
 				
