@@ -23,9 +23,9 @@ public class ArcadeFinishTrigger : MonoBehaviour
 
     void OnTriggerEnter(Collider _coll)
     {
-        PlayableCharacter phs = _coll.gameObject.GetComponent<PlayableCharacter>();
+        PlayableCharacter character = _coll.gameObject.GetComponent<PlayableCharacter>();
 
-        if(phs != null)
+        if(character != null)
         {
             // Only a living hero finishes; the collider is turned off so the finish fires once.
             if(GameplayData.instance.isHeroAlive)
@@ -33,10 +33,10 @@ public class ArcadeFinishTrigger : MonoBehaviour
                 gameObject.GetComponent<BoxCollider>().enabled = false;
                 onTrigger.OnEvent();
 
-                Rigidbody rgb = _coll.gameObject.GetComponent<Rigidbody>();
-                rgb.useGravity = false;
+                Rigidbody body = _coll.gameObject.GetComponent<Rigidbody>();
+                body.useGravity = false;
                 // Gravity off and drag of 1 let the hero drift to a stop past the line.
-                rgb.drag = rgb.angularDrag = 1;
+                body.drag = body.angularDrag = 1;
 
                 HeroPassive();
             }

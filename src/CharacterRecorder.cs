@@ -83,11 +83,11 @@ public class RecordingRigidbody {
         if (data.Count == 0) {
             return;
         }
-        RecordingData dt = data.Pop();
-        body.position = dt.position;
-        body.rotation = dt.rotation;
-        body.velocity = dt.velocity;
-        body.angularVelocity = dt.angularVelocity;
+        RecordingData _recDt = data.Pop();
+        body.position = _recDt.position;
+        body.rotation = _recDt.rotation;
+        body.velocity = _recDt.velocity;
+        body.angularVelocity = _recDt.angularVelocity;
     }
 }
 

@@ -67,7 +67,7 @@ public class DebriefLiteOffer : MonoBehaviour
 
 		if(_showGamblingOffer)
 		{
-			RectTransform transform = gamblingOfferObject.GetComponent<RectTransform>();
+			RectTransform rectTransform = gamblingOfferObject.GetComponent<RectTransform>();
 			gamblingOfferObject.SetActive(true);
 			Vector3 position = lineMiddlePosition;
 			if(isTwoObjectsToShow)
@@ -76,13 +76,13 @@ public class DebriefLiteOffer : MonoBehaviour
 			}
 
 			// anchoredPosition is a Vector2, so the z of the line positions is dropped.
-			transform.anchoredPosition = position;
+			rectTransform.anchoredPosition = position;
 			isGambleShown = true;
 		}
 
 		if(_showVideoOffer)
 		{
-			RectTransform transform = videoOfferObject.GetComponent<RectTransform>();
+			RectTransform rectTransform = videoOfferObject.GetComponent<RectTransform>();
 			videoOfferObject.SetActive(true);
 			Vector3 position = lineMiddlePosition;
 			if(isTwoObjectsToShow)
@@ -90,7 +90,7 @@ public class DebriefLiteOffer : MonoBehaviour
 				position = lineBottomPosition;
 			}
 
-			transform.anchoredPosition = position;
+			rectTransform.anchoredPosition = position;
 			isVideoShown = true;
 		}
 	}
@@ -106,9 +106,9 @@ public class DebriefLiteOffer : MonoBehaviour
 	{
 		if(isGambleShown)
 		{
-			RectTransform transform = gamblingOfferObject.GetComponent<RectTransform>();
+			RectTransform rectTransform = gamblingOfferObject.GetComponent<RectTransform>();
 			Vector3 position = lineMiddlePosition;
-			transform.anchoredPosition = position;
+			rectTransform.anchoredPosition = position;
 		}
 	}
 	// -----------------------------------------------------------------------

@@ -56,7 +56,7 @@ public class DebriefPassableFullscreen : MonoBehaviour
     private int  canvasCoins;
     private int playerCoinsAmount = 0;  
 
-    private int levelnumber;
+    private int levelNumber;
 
     /// <summary>
     /// Cleared by most buttons so a second tap cannot start another transition; reopened only when
@@ -476,10 +476,10 @@ public class DebriefPassableFullscreen : MonoBehaviour
             var playerStatistics = PlayerStatistics.GetData();
             if (playerStatistics != null && !playerStatistics.IsAppRated)
             {      
-                Debug.Log("LEVEL NUMBER: " + levelnumber);          
-                // levelnumber is one-based, so this means the fifth or later level in the
+                Debug.Log("LEVEL NUMBER: " + levelNumber);          
+                // levelNumber is one-based, so this means the fifth or later level in the
                 // sequence; it is 0 and never passes when there is no summary.
-                if (levelnumber > 4 && playerStatistics.GetAmountOfLaunches() >= playerStatistics.RateAppShownAt)
+                if (levelNumber > 4 && playerStatistics.GetAmountOfLaunches() >= playerStatistics.RateAppShownAt)
                 {                    
                     askPlayerToRateApp = true;    
                 }
@@ -518,9 +518,9 @@ public class DebriefPassableFullscreen : MonoBehaviour
     {  
         if (LevelSummaryMessage.instance != null)      
         {
-            var levelNumber = LevelsSequence.GetPassableLevelIndex(LevelSummaryMessage.instance.summary);            
-            labelOflevelNumber.text = (levelNumber + 1).ToString();        
-            levelnumber = (levelNumber + 1);            
+            var levelIndex = LevelsSequence.GetPassableLevelIndex(LevelSummaryMessage.instance.summary);            
+            labelOflevelNumber.text = (levelIndex + 1).ToString();        
+            levelNumber = (levelIndex + 1);            
         }
     }    
 

@@ -55,12 +55,12 @@ public class SpriteAnimator : MonoBehaviour
         // unknown name leaves the current sequence playing.
         if (currentSequence.name != animationName)
         {
-            foreach (Sequence sequence in sequence)
+            foreach (Sequence candidate in sequence)
             {
-                if (sequence.name == animationName)
+                if (candidate.name == animationName)
                 {
                     isFinished = false;
-                    currentSequence = sequence;
+                    currentSequence = candidate;
                     length = currentSequence.frame.Length;
                     time = 0f;
                 }
