@@ -27,7 +27,7 @@ public class AspectRatioCameraSize : MonoBehaviour {
     /// gives 10/0.5625 = 17.78.
     /// </summary>
     public float CalculatedSize() {
-        float _floatAspect = (float)Screen.width / (float)Screen.height;
+        float _floatAspect = (float)Screen.width / Screen.height;
         calculatedSize = desiredSize / _floatAspect;
         return calculatedSize;
     }

@@ -183,7 +183,7 @@ public class DebriefEndlessLite : MonoBehaviour
 		// Input stays off while the options popup is open and comes back only through its
 		// onDestroy callback; a prefab without an IDestroyingDelegate leaves the buttons disabled.
 		DisableControl();
-		GameObject newPopup =  Instantiate(optionsPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject newPopup =  Instantiate(optionsPrefab, Vector3.zero, Quaternion.identity);
 		IDestroyingDelegate destr = newPopup.GetComponent<IDestroyingDelegate>();
 		if(destr != null)
 		{

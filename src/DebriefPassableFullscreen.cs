@@ -422,33 +422,28 @@ public class DebriefPassableFullscreen : MonoBehaviour
             // EditPlayerStatistics.
             _statisticsData.IsPlayerNotifiedAboutArcadeMode(true);
         }
-        return;
     }
 
     private AdventureLevelSerializableData UpdateSerializableData(AdventureLevelSerializableData _dataForUpdate)
     {
-        var updatedData = _dataForUpdate;
         int levelStarsAchieved = GetRoundResultStarsCount();  
-        updatedData.isUnlocked = true;                  
+        _dataForUpdate.isUnlocked = true;                  
 
         // Stars only ever increase; a worse replay keeps the stored count, e.g. stored 3, this
         // round 1, stays 3.
-        if (levelStarsAchieved > updatedData.starsAchieved) 
+        if (levelStarsAchieved > _dataForUpdate.starsAchieved) 
         {
-            updatedData.starsAchieved = levelStarsAchieved;
+            _dataForUpdate.starsAchieved = levelStarsAchieved;
         }    
         
-        return updatedData;
+        return _dataForUpdate;
     }   
 
     private AdventureLevelSerializableData CreateSerializableData()
     {
         AdventureLevelSerializableData newData = new AdventureLevelSerializableData();
         newData.isUnlocked = true;
-        // Overwritten two lines below by the round result.
-        newData.starsAchieved = 1;
-        var m_starsAchieved = GetRoundResultStarsCount();        
-        newData.starsAchieved = m_starsAchieved;
+        newData.starsAchieved = GetRoundResultStarsCount();
         return newData;
     }
 

@@ -470,7 +470,7 @@ public class DebriefPassableLite : MonoBehaviour
 	private void ShowSettingsRibbon()
 	{
 		DisableControl();
-		GameObject newPopup =  Instantiate(optionsPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject newPopup =  Instantiate(optionsPrefab, Vector3.zero, Quaternion.identity);
 		IDestroyingDelegate destr = newPopup.GetComponent<IDestroyingDelegate>();
 		if(destr != null)
 		{

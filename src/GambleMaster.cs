@@ -223,9 +223,6 @@ public class GambleMaster : MonoBehaviour
                 return true;
             }
         }
-        else
-        {
-        }
 
         return false;
     }

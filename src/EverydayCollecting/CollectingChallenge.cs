@@ -161,7 +161,7 @@ namespace EverydayCollecting
             Transform leftTopCornerPoint = GameplayHUDCanvas.instance.leftTopPoint;
 
             // Each level load adds one label under the HUD's top-left point.
-            var thisUIlabel = Instantiate(UIlabelPrefab, leftTopCornerPoint);
+            Instantiate(UIlabelPrefab, leftTopCornerPoint);
 	}     
 
         private void CreateRules()

@@ -47,7 +47,7 @@ namespace EverydayCollecting
 
         private void InstantiateFragments()
         {
-            var fragments = Instantiate(fragmentsPrefab, objectPivot.position, objectPivot.rotation);
+            Instantiate(fragmentsPrefab, objectPivot.position, objectPivot.rotation);
         }
 
         private void InstantiateTravelingObject()

@@ -46,7 +46,7 @@ public class EverydayCollectingPatternBehaviour : AbstractPatternBehaviour
 
 	void SpawnCollectingItem()
 	{
-		var ins = Instantiate(prefabOfCollectingItem, GetPivotPosition(), Quaternion.identity);
+		Instantiate(prefabOfCollectingItem, GetPivotPosition(), Quaternion.identity);
 	}
 
 	void OnDrawGizmos()
