@@ -59,7 +59,7 @@ public class GamblePresent : MonoBehaviour
         var _model = Instantiate(GetProperPrefab(uniqueCharacter), pivotForPresent);
         _model.transform.localPosition = Vector3.zero;
         _model.transform.localEulerAngles = Vector3.zero;
-        _model.transform.localScale = new Vector3(1,1,1);
+        _model.transform.localScale = Vector3.one;
     }
 
     /// <summary>

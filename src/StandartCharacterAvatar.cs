@@ -69,7 +69,6 @@ public class StandartCharacterAvatar : AbstractAvatar {
     /// bomb.
     /// </summary>
     public override void UnhideAndExplodeBodyParts(Vector3 _bombPosition, float power, float angularPower) {
-        Vector3 _fourWheelsTorque = new Vector3(0f, 0f, 1f);
         int min_force_for_ouch = 500;
         int max_force_for_ouch = 1500;
         int min_normal_torque = -300;
@@ -84,7 +83,7 @@ public class StandartCharacterAvatar : AbstractAvatar {
             Vector3 _normalRelative = (_body.gameObject.transform.position - _bombPosition).normalized;
             _normalRelative *= Random.Range(min_force_for_ouch, max_force_for_ouch);
             _body.AddForce(_normalRelative);
-            _body.AddTorque(_fourWheelsTorque * Random.Range(min_normal_torque, max_normal_torque));
+            _body.AddTorque(Vector3.forward * Random.Range(min_normal_torque, max_normal_torque));
         }
     }
 

@@ -120,8 +120,8 @@ public class EverydayCollectingChallengePopup : MonoBehaviour
 		// stall. Example: 2h remaining at open, 90s later shows 1 : 58 : 30.
 		var remaining = _popupTime + _remainingTime - System.DateTime.Now;
 		// Clamped so the label never shows a negative time.
-		if(remaining < new TimeSpan(0,0,0)){
-			remaining = new TimeSpan(0,0,0);
+		if(remaining < TimeSpan.Zero){
+			remaining = TimeSpan.Zero;
 		}
 
 		timerLabel.text = remaining.Hours + " : " + remaining.Minutes + " : " + remaining.Seconds;

@@ -53,7 +53,7 @@ public class Conditions
 	public bool IsTimeForReward()
 	{
 		// Zero counts as due.
-		if(GetRemainingTime() <= new TimeSpan(0,0,0)){
+		if(GetRemainingTime() <= TimeSpan.Zero){
 			return true;
 		}
 		return false;

@@ -105,7 +105,7 @@ public class Popup : MonoBehaviour
 
 		// Decrements by one second per wait instead of reading the clock, so the label drifts if
 		// frames stall. The first tick already shows one second less than the given time.
-		while(remainingTime > new TimeSpan(0,0,0)){
+		while(remainingTime > TimeSpan.Zero){
 			remainingTime -= new TimeSpan(0,0,1);
 			timerLabel.text = remainingTime.Hours+" : "+remainingTime.Minutes+" : "+remainingTime.Seconds;
 			yield return new WaitForSeconds(1);
